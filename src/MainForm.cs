@@ -119,13 +119,13 @@ namespace WastewaterCalc
 
                 if (cbMajorCategory != null)
                 {
+                    cbMajorCategory.SelectedIndexChanged += cbMajorCategory_SelectedIndexChanged;
                     cbMajorCategory.DataSource = _majorMiddleCategories;
                     cbMajorCategory.DisplayMember = "Display";
                     cbMajorCategory.ValueMember = "MajorUseKey";
-                    cbMajorCategory.SelectedIndexChanged += cbMajorCategory_SelectedIndexChanged;
 
-                    // Setting SelectedIndex to 0 raises SelectedIndexChanged, which fills
-                    // cbMinorUse.
+                    // The handler is attached before binding, because binding the list already
+                    // selects index 0 and raises SelectedIndexChanged, which fills cbMinorUse.
                     if (_majorMiddleCategories.Any())
                     {
                         cbMajorCategory.SelectedIndex = 0;
@@ -661,17 +661,16 @@ namespace WastewaterCalc
             // Display. They keep the MajorUseKey and MiddleUseKey names because
             // cbMajorCategory_SelectedIndexChanged reads those names through dynamic. An empty
             // filter lists every pair.
-            cbMajorCategory.DataSource = filteredMajorMiddle;
-
             // 6. 핸들러 다시 연결
             cbMajorCategory.SelectedIndexChanged += cbMajorCategory_SelectedIndexChanged;
+            cbMajorCategory.DataSource = filteredMajorMiddle;
 
             // 7. 필터링된 결과가 있다면 첫 번째 항목을 자동 선택하여
             //    cbMinorUse 콤보박스를 즉시 업데이트하도록 수동으로 이벤트 호출
             if (cbMajorCategory.Items.Count > 0)
             {
-                // Selecting index 0 with the handler attached rebuilds cbMinorUse with the same
-                // filter text applied.
+                // The handler is attached before binding, so binding the list already selected
+                // index 0 and rebuilt cbMinorUse with the same filter text applied.
                 cbMajorCategory.SelectedIndex = 0;
             }
             else
