@@ -148,6 +148,8 @@ namespace WastewaterCalc
                 SetupDataGridView();
                 UpdateInputControlsVisibility(null);
 
+                // 관경 콤보박스는 프로젝트를 불러오기 전에 채워, 불러온 관경을 덮어쓰지 않게 합니다.
+                BindPipeDiameters();
                 PopulateProjectList(); // ⬅️ 프로젝트 목록 및 초기화 통합
 
                 // 💡 이벤트 핸들러 연결
@@ -155,7 +157,6 @@ namespace WastewaterCalc
                 {
                     lbProjectList.SelectedIndexChanged += lbProjectList_SelectedIndexChanged;
                 }
-                BindPipeDiameters();
 
             } // 💡 InitializeAppLayers의 try 블록 끝
 
@@ -234,19 +235,19 @@ namespace WastewaterCalc
             {
                 // 💡 DataSource를 null로 지워 내부 핸들러를 분리한 후 다시 바인딩합니다.
                 lbProjectList.SelectedIndexChanged -= lbProjectList_SelectedIndexChanged; // 핸들러 임시 제거
-                // The handler is detached first, so clearing and rebinding the DataSource does not
-                // load or prompt for a project. It is attached again before SelectedIndex = 0, so
-                // that selection does load the first project.
+                // The handler is detached first, so clearing the DataSource does not load or
+                // prompt for a project. It is attached again before the new list is bound,
+                // because binding already selects index 0, and that selection loads the first
+                // project.
                 lbProjectList.DataSource = null;
 
                 lbProjectList.DisplayMember = "Name";
                 lbProjectList.ValueMember = "ProjectId";
                 // DisplayMember and ValueMember are set before DataSource. SelectedValue is
                 // therefore the ProjectId int from the first binding onward.
-                lbProjectList.DataSource = projectList; // 새 DataSource 바인딩
-
                 // 💡 핸들러 다시 연결
                 lbProjectList.SelectedIndexChanged += lbProjectList_SelectedIndexChanged;
+                lbProjectList.DataSource = projectList; // 새 DataSource 바인딩
 
                 // 초기 상태 설정
                 if (projectList.Any())
