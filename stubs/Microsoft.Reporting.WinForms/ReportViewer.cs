@@ -68,8 +68,7 @@ namespace Microsoft.Reporting.WinForms
             Dock = DockStyle.Fill,
             Multiline = true,
             ReadOnly = true,
-            ScrollBars = ScrollBars.Both,
-            WordWrap = false
+            ScrollBars = ScrollBars.Vertical
         };
 
         public ReportViewer()
@@ -110,6 +109,7 @@ namespace Microsoft.Reporting.WinForms
                 text.AppendLine();
             }
             _output.Text = text.ToString();
+            _output.Select(0, 0);
         }
 
         private XDocument LoadReport()
