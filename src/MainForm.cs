@@ -3288,6 +3288,9 @@ namespace WastewaterCalc
             // projects asks whether to save first.
             _currentProjectId = -1; // 신규 프로젝트 플래그
             _isDataModified = true;
+            // 이전 프로젝트의 우수량과 관경 검토 결과가 새 프로젝트에 저장되지 않도록 비웁니다.
+            currentProject = null;
+            _currentCalcResult = null;
 
             // 2. 프로젝트 헤더 컨트롤 초기화 및 UI 반영
             txtProjectName_Input.Text = "새 프로젝트";
