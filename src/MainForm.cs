@@ -226,7 +226,7 @@ namespace WastewaterCalc
             }
 
             // 목록 바인딩
-            var projectList = projectSummaries.Select(p => new ProjectListItem { ProjectId = p.ProjectId, Name = p.ProjectName })
+            var projectList = projectSummaries.Select(p => new ProjectSummary { Id = p.ProjectId, Name = p.ProjectName })
                                             .OrderBy(p => p.Name)
                                             .ToList();
 
@@ -242,12 +242,13 @@ namespace WastewaterCalc
                 lbProjectList.DataSource = null;
 
                 lbProjectList.DisplayMember = "Name";
-                lbProjectList.ValueMember = "ProjectId";
+                lbProjectList.ValueMember = "Id";
                 // DisplayMember and ValueMember are set before DataSource. SelectedValue is
-                // therefore the ProjectId int from the first binding onward.
+                // therefore the project id int from the first binding onward.
                 // 💡 핸들러 다시 연결
                 lbProjectList.SelectedIndexChanged += lbProjectList_SelectedIndexChanged;
-                lbProjectList.DataSource = projectList; // 새 DataSource 바인딩
+                // AddNewProjectToProjectList adds its '새 프로젝트' item through this BindingSource.
+                lbProjectList.DataSource = new BindingSource { DataSource = projectList }; // 새 DataSource 바인딩
 
                 // 초기 상태 설정
                 if (projectList.Any())
@@ -2728,7 +2729,7 @@ namespace WastewaterCalc
                 return;
             }
 
-            // ValueMember is ProjectId, an int, so the unboxing cast matches.
+            // ValueMember is Id, an int, so the unboxing cast matches.
             int projectToDeleteId = (int)lbProjectList.SelectedValue;
             string projectName = lbProjectList.Text;
 
@@ -2821,7 +2822,7 @@ namespace WastewaterCalc
         private void lbProjectList_SelectedIndexChanged(object sender, EventArgs e)
         {
             // 1. DataSource가 null일 경우를 대비하여 안전 검사
-            // lbProjectList.SelectedValue는 DataSource에 바인딩된 ValueMember(ProjectId)의 값을 반환합니다.
+            // lbProjectList.SelectedValue는 DataSource에 바인딩된 ValueMember(Id)의 값을 반환합니다.
             if (lbProjectList.SelectedValue == null) return;
 
             // SelectedValue is null while the list is being rebound, and the check just before
