@@ -152,12 +152,6 @@ namespace WastewaterCalc
                 BindPipeDiameters();
                 PopulateProjectList(); // ⬅️ 프로젝트 목록 및 초기화 통합
 
-                // 💡 이벤트 핸들러 연결
-                if (lbProjectList != null)
-                {
-                    lbProjectList.SelectedIndexChanged += lbProjectList_SelectedIndexChanged;
-                }
-
             } // 💡 InitializeAppLayers의 try 블록 끝
 
             catch (Exception ex)
@@ -3363,8 +3357,11 @@ namespace WastewaterCalc
                     }
 
                     // 3. 리스트 UI 갱신 및 새 항목 선택
+                    // 다시 그리는 동안 이전 프로젝트가 선택되어 로드되지 않도록 핸들러를 잠시 분리합니다.
+                    lbProjectList.SelectedIndexChanged -= lbProjectList_SelectedIndexChanged;
                     bindingSource.ResetBindings(false);
                     lbProjectList.SelectedIndex = 0;
+                    lbProjectList.SelectedIndexChanged += lbProjectList_SelectedIndexChanged;
 
                     // ListBox에서 선택된 신규 프로젝트의 이름을 TextBox에 명시적으로 표시
                     txtProjectName_Input.Text = "새 프로젝트";
