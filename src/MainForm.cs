@@ -586,6 +586,8 @@ namespace WastewaterCalc
             // 이벤트 핸들러를 잠시 끊고 DataSource를 업데이트합니다.
             cbMinorUse.SelectedIndexChanged -= cbMinorUse_SelectedIndexChanged;
             cbMinorUse.DataSource = null;
+            // Mono는 목록을 비워도 입력란의 글자를 남기므로, 이전 용도가 보이지 않게 지웁니다.
+            cbMinorUse.Text = string.Empty;
 
             if (selectedMajor != null && selectedMiddle != null)
             {
@@ -641,7 +643,7 @@ namespace WastewaterCalc
 
             // 3. 필터링된 리스트에서 고유한 대분류/중분류 조합만 추출
             var filteredMajorMiddle = filteredMajorMiddleCategories
-                .Select(c => new { MajorUseKey = c.MajorUse, MiddleUseKey = c.MiddleUse, DisplayMember = c.MajorUse + " - " + c.MiddleUse })
+                .Select(c => new { Display = c.MajorUse + " / " + c.MiddleUse, MajorUseKey = c.MajorUse, MiddleUseKey = c.MiddleUse })
                 .Distinct()
                 .ToList();
 
@@ -652,11 +654,10 @@ namespace WastewaterCalc
             cbMajorCategory.DataSource = null;
 
             // 5. 새로운 필터링된 리스트로 콤보박스를 다시 바인딩
-            cbMajorCategory.DisplayMember = "DisplayMember";
-            // These items use a " - " display text and a DisplayMember property instead of
-            // Display. They keep the MajorUseKey and MiddleUseKey names because
-            // cbMajorCategory_SelectedIndexChanged reads those names through dynamic. An empty
-            // filter lists every pair.
+            cbMajorCategory.DisplayMember = "Display";
+            // These items have the same members as _majorMiddleCategories, so they are of the same
+            // anonymous type and equal to its items, and DisplayRowDataToControls can select a
+            // row's pair here too. An empty filter lists every pair.
             // 6. 핸들러 다시 연결
             cbMajorCategory.SelectedIndexChanged += cbMajorCategory_SelectedIndexChanged;
             cbMajorCategory.DataSource = filteredMajorMiddle;
@@ -2025,7 +2026,9 @@ namespace WastewaterCalc
                 cbMajorCategory.SelectedIndexChanged += cbMajorCategory_SelectedIndexChanged;
 
                 // 6. 소분류(cbMinorUse) 콤보박스 바인딩 및 초기 선택 처리
-                if (cbMajorCategory.SelectedItem != null)
+                // When the search text hides the row's pair, no pair is selected, and the handler
+                // empties cbMinorUse, so no other use can be applied to the row.
+                if (criteriaItem != null)
                 {
                     // The handler is run before SelectedValue is set, because it rebinds
                     // cbMinorUse and selects index 0. Reversing the order would overwrite the

@@ -72,6 +72,33 @@ namespace WastewaterCalc.Tests
         }
 
         [Fact]
+        public void SelectingARow_ShowsItsOwnUseUnderASearchOrNoneWhenTheSearchHidesIt()
+        {
+            SaveProject("세종 청사");
+
+            using (var form = new MainForm())
+            {
+                form.Show();
+                var grid = Find<DataGridView>(form, "dgvWastewaterInput");
+                var search = Find<TextBox>(form, "txtMinorUseFilter_Input");
+                var useCombo = Find<ComboBox>(form, "cbMinorUse");
+
+                // 검색어 '성당'은 행의 용도(교회)를 가리므로, 입력이 성당을 적용하지 않도록 용도가 비어 있어야 합니다.
+                search.Text = "성당";
+                grid.ClearSelection();
+                grid.Rows[0].Selected = true;
+                Assert.Null(useCombo.SelectedItem);
+
+                search.Text = "교회";
+                grid.ClearSelection();
+                grid.Rows[0].Selected = true;
+                Assert.Equal("종교시설 / 종교집회장", Find<ComboBox>(form, "cbMajorCategory").Text);
+                Assert.Equal("U013", useCombo.SelectedValue);
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void NewProject_AddsItsListItemAndDropsThePreviousResults()
         {
             SaveProject("세종 청사");
