@@ -63,11 +63,12 @@ namespace WastewaterCalc
             }
             catch (Exception ex)
             {
-                 // A throw mid-read leaves the rows already added, so the caller gets a partial
-                 // list rather than an empty one.
+                 // The error is passed on, so a failed or partial read never reaches the caller as
+                 // a complete list.
                  Debug.WriteLine($"[Repo Error] GetAllCriteria: {ex.Message}");
+                 throw;
             }
-            // Empty when the table has no rows or the connection fails before any row is read.
+            // Empty only when the table has no rows.
             return result;
         }
 
@@ -116,9 +117,9 @@ namespace WastewaterCalc
             catch (Exception ex)
             {
                  Debug.WriteLine($"[Repo Error] GetCriteriaById: {ex.Message}");
+                 throw;
             }
-            // Null means either no matching row or a database error; the two cannot be told apart
-            // here.
+            // Null means no matching row; a database error is passed on to the caller.
             return null;
         }
 
@@ -158,6 +159,7 @@ namespace WastewaterCalc
             catch (Exception ex)
             {
                  Debug.WriteLine($"[Repo Error] GetKitchenCriteria: {ex.Message}");
+                 throw;
             }
             return null;
         }

@@ -29,6 +29,14 @@ namespace WastewaterCalc.Tests
             var kitchen = repo.GetKitchenCriteria(canteen.SpecialRuleCode);
             Assert.Equal((15.0, 330), (kitchen.WastewaterPerMeal, kitchen.BodBase));
             Assert.Equal(canteen.SpecialRuleDesc, kitchen.RuleDesc);
+
+            // 읽을 수 없는 행이 있으면 일부만 담은 목록 대신 오류가 납니다.
+            using (var conn = context.GetConnection())
+            {
+                conn.Open();
+                new System.Data.SQLite.SQLiteCommand("UPDATE T_Wastewater_Criteria SET WASTEWATER_QTY = 'x' WHERE USE_ID = 'U041'", conn).ExecuteNonQuery();
+            }
+            Assert.ThrowsAny<System.Exception>(() => repo.GetAllCriteria());
         }
 
         [Fact]
