@@ -52,8 +52,8 @@ namespace WastewaterCalc
         private Dictionary<string, List<WastewaterCriteria>> _criteriaByMajor;
         private ProjectInfo currentProject; // btnCalculateRunoff_Click에서 사용
         /// <summary>
-        /// This is replaced wholesale by DisplayFinalResults and LoadProjectData, and filled in
-        /// place by RecalculateTotals and btnReviewPipeD_Click. SaveProjectData and the pipe review
+        /// This is replaced wholesale by LoadProjectData, and filled in place by RecalculateTotals,
+        /// btnCalculate_Click and btnReviewPipeD_Click. SaveProjectData and the pipe review
         /// write whichever object is current at that moment.
         /// </summary>
         private CalculationResult _currentCalcResult;// DisplayFinalResults에서 결과 참조
@@ -156,9 +156,11 @@ namespace WastewaterCalc
 
             catch (Exception ex)
             {
-                // Startup errors only go to the debug output. The form still opens with whatever
-                // was set up before the exception.
+                // The form cannot work without the database and the criteria, so a startup error
+                // is shown and the program ends.
                 System.Diagnostics.Debug.WriteLine("Initialization Error: " + ex.Message);
+                MessageBox.Show("프로그램 초기화 중 오류가 발생하여 종료합니다: " + ex.Message, "초기화 오류", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                Environment.Exit(1);
             }
 
         }
@@ -2511,16 +2513,13 @@ namespace WastewaterCalc
             dgvWastewaterInput.Refresh();
 
             // 5. 최종 결과 요약
-            CalculationResult calcResult = new CalculationResult
-            {
-                TotalN = totalN,
-                TotalQ = totalQ,
-                FinalCapacity = 0, // 최종 결정용량은 계산 로직에 따라 달라짐
-                AppliedPerson = 0  // 최종 적용인원은 계산 로직에 따라 달라짐
-            };
-            // DisplayFinalResults makes this new object the form's _currentCalcResult. Only
-            // TotalN, TotalQ and the two zero fields are set on it, so ProjectId, AverageBod and
-            // the pipe review fields from the previous result are not part of it.
+            // The totals are written into the current result, so ProjectId, AverageBod and the
+            // pipe review fields stay for the next save.
+            CalculationResult calcResult = _currentCalcResult ?? new CalculationResult();
+            calcResult.TotalN = totalN;
+            calcResult.TotalQ = totalQ;
+            calcResult.FinalCapacity = 0; // 최종 결정용량은 계산 로직에 따라 달라짐
+            calcResult.AppliedPerson = 0; // 최종 적용인원은 계산 로직에 따라 달라짐
             DisplayFinalResults(calcResult);
         }
 

@@ -52,6 +52,11 @@ namespace WastewaterCalc.Tests
                 Assert.Equal(1, Find<DataGridView>(form, "dgvWastewaterInput").Rows.Count);
                 Assert.Equal("250", Find<ComboBox>(form, "cbStormPipeD").Text);
                 Assert.Equal("100", Find<ComboBox>(form, "cbSewagePipeD").Text);
+
+                // 그리드의 계산은 합계만 바꾸고, 다음 저장을 위해 관경 검토 결과를 남깁니다.
+                Find<Button>(form, "btnCalculate").PerformClick();
+                var result = (CalculationResult)typeof(MainForm).GetField("_currentCalcResult", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                Assert.Equal((6.0, 250, "Q ≤ Qf(Ø250)"), (result.TotalQ, result.AppliedStormPipeD.Value, result.StormFormula));
                 form.Close();
             }
         }
