@@ -3392,7 +3392,7 @@ namespace WastewaterCalc
         /// <summary>
         /// '닫기' 버튼 클릭 시: 저장 확인 후 폼 종료
         /// </summary>
-        private void btnColse_Click(object sender, EventArgs e)
+        private void btnClose_Click(object sender, EventArgs e)
         {            // 1. 저장되지 않은 변경 사항 확인
             if (CheckAndPromptForSave())
             {
@@ -3489,7 +3489,7 @@ namespace WastewaterCalc
             this.txtKitchenMeals_Input = new System.Windows.Forms.TextBox();
             this.btnApplyToRow = new System.Windows.Forms.Button();
             this.cbFloorType = new System.Windows.Forms.ComboBox();
-            this.cbFloorTypelabel = new System.Windows.Forms.Label();
+            this.lblFloorType = new System.Windows.Forms.Label();
             this.label8 = new System.Windows.Forms.Label();
             this.txtLevelType_Input = new System.Windows.Forms.TextBox();
             this.lblNote = new System.Windows.Forms.Label();
@@ -3540,7 +3540,7 @@ namespace WastewaterCalc
             this.btnPrint_WastewaterQty = new System.Windows.Forms.Button();
             this.btnPrint_Comprehensive = new System.Windows.Forms.Button();
             this.btnPrint_Purification = new System.Windows.Forms.Button();
-            this.btnColse = new System.Windows.Forms.Button();
+            this.btnClose = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.dgvWastewaterInput)).BeginInit();
             this.groupBox1.SuspendLayout();
             this.groupBox2.SuspendLayout();
@@ -3738,14 +3738,14 @@ namespace WastewaterCalc
             this.cbFloorType.Size = new System.Drawing.Size(80, 20);
             this.cbFloorType.TabIndex = 0;
             // 
-            // cbFloorTypelabel
+            // lblFloorType
             // 
-            this.cbFloorTypelabel.AutoSize = true;
-            this.cbFloorTypelabel.Location = new System.Drawing.Point(23, 30);
-            this.cbFloorTypelabel.Name = "cbFloorTypelabel";
-            this.cbFloorTypelabel.Size = new System.Drawing.Size(41, 12);
-            this.cbFloorTypelabel.TabIndex = 25;
-            this.cbFloorTypelabel.Text = "층구분";
+            this.lblFloorType.AutoSize = true;
+            this.lblFloorType.Location = new System.Drawing.Point(23, 30);
+            this.lblFloorType.Name = "lblFloorType";
+            this.lblFloorType.Size = new System.Drawing.Size(41, 12);
+            this.lblFloorType.TabIndex = 25;
+            this.lblFloorType.Text = "층구분";
             // 
             // label8
             // 
@@ -4029,7 +4029,7 @@ namespace WastewaterCalc
             this.groupBox2.Controls.Add(this.label6);
             this.groupBox2.Controls.Add(this.cbMinorUse);
             this.groupBox2.Controls.Add(this.txtKitchenPerson_Input);
-            this.groupBox2.Controls.Add(this.cbFloorTypelabel);
+            this.groupBox2.Controls.Add(this.lblFloorType);
             this.groupBox2.Controls.Add(this.label5);
             this.groupBox2.Controls.Add(this.txtFloorAreaA_Input);
             this.groupBox2.Controls.Add(this.txtCapacityP_Input);
@@ -4244,22 +4244,22 @@ namespace WastewaterCalc
             this.btnPrint_Purification.UseVisualStyleBackColor = true;
             this.btnPrint_Purification.Click += new System.EventHandler(this.btnPrint_Purification_Click);
             // 
-            // btnColse
+            // btnClose
             // 
-            this.btnColse.Location = new System.Drawing.Point(943, 644);
-            this.btnColse.Name = "btnColse";
-            this.btnColse.Size = new System.Drawing.Size(120, 30);
-            this.btnColse.TabIndex = 6;
-            this.btnColse.Text = "작업종료";
-            this.btnColse.UseVisualStyleBackColor = true;
-            this.btnColse.Click += new System.EventHandler(this.btnColse_Click);
+            this.btnClose.Location = new System.Drawing.Point(943, 644);
+            this.btnClose.Name = "btnClose";
+            this.btnClose.Size = new System.Drawing.Size(120, 30);
+            this.btnClose.TabIndex = 6;
+            this.btnClose.Text = "작업종료";
+            this.btnClose.UseVisualStyleBackColor = true;
+            this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
             // 
             // MainForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1074, 686);
-            this.Controls.Add(this.btnColse);
+            this.Controls.Add(this.btnClose);
             this.Controls.Add(this.btnPrint_Purification);
             this.Controls.Add(this.btnPrint_Comprehensive);
             this.Controls.Add(this.btnPrint_WastewaterQty);
@@ -4304,7 +4304,7 @@ namespace WastewaterCalc
         private TextBox txtKitchenMeals_Input;
         private Button btnApplyToRow;
         private ComboBox cbFloorType;
-        private Label cbFloorTypelabel;
+        private Label lblFloorType;
         private Label label8;
         private TextBox txtLevelType_Input;
         private Label lblNote;
@@ -4361,6 +4361,6 @@ namespace WastewaterCalc
 
         // 신규/닫기 버튼 선언
         private Button btnNew;
-        private Button btnColse;
+        private Button btnClose;
     }
 }
