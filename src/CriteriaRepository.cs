@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Diagnostics;
-using WastewaterCalc; // 引用 WastewaterCriteria, KitchenCriteria
 
 namespace WastewaterCalc
 {
     /// <summary>
-    /// 倉儲層：負責所有與 Criteria 相關的資料庫操作
+    /// 저장소 계층: 산출기준(Criteria) 관련 데이터베이스 조회를 담당합니다.
     /// </summary>
     public class CriteriaRepository
     {
@@ -19,7 +18,7 @@ namespace WastewaterCalc
         }
 
         /// <summary>
-        /// 3.2.1 查詢所有用途類別
+        /// 모든 용도 기준 조회
         /// </summary>
         public List<WastewaterCriteria> GetAllCriteria()
         {
@@ -73,11 +72,11 @@ namespace WastewaterCalc
         }
 
         /// <summary>
-        /// 3.2.2 根據用途編號查詢單一條目
+        /// 용도 ID로 단일 기준 조회
         /// </summary>
         public WastewaterCriteria GetCriteriaById(string useId)
         {
-            // 使用參數化查詢
+            // 매개변수화된 쿼리 사용
             string sql = "SELECT * FROM T_Wastewater_Criteria WHERE USE_ID = @UseId LIMIT 1";
 
             try
@@ -124,7 +123,7 @@ namespace WastewaterCalc
         }
 
         /// <summary>
-        /// 3.2.3 查詢廚房規則定義
+        /// 급식시설(주방) 기준 조회
         /// </summary>
         public KitchenCriteria GetKitchenCriteria(string code)
         {

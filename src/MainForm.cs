@@ -300,7 +300,7 @@ namespace WastewaterCalc
                 // is written when no project is loaded.
                 var runoffResult = currentProject?.CalcRunoffQty;
 
-                // Task 1: ProjectInfo 저장 또는 업데이트
+                // ProjectInfo 저장 또는 업데이트
                 var project = new ProjectInfo
                 {
                     ProjectId = _currentProjectId ?? 0,
