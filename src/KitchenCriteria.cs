@@ -2,7 +2,7 @@ namespace WastewaterCalc
 {
     /// <summary>
     /// 음식물 폐수 산출기준 모델
-    /// TN_KITCHEN_WASTE_CRITERIA 테이블 매핑 (관련: 수질오염물질의 배출허용기준 및 배출부과금 산정 별표3)
+    /// T_Kitchen_Criteria 테이블 매핑 (관련: 수질오염물질의 배출허용기준 및 배출부과금 산정 별표3)
     /// </summary>
     public class KitchenCriteria
     {

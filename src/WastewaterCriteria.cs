@@ -2,7 +2,7 @@ namespace WastewaterCalc
 {
     /// <summary>
     /// 생활오수 산출기준 모델
-    /// TN_USE_WASTEWATER_CRITERIA 테이블 매핑
+    /// T_Wastewater_Criteria 테이블 매핑
     /// </summary>
     public class WastewaterCriteria
     {
