@@ -2170,14 +2170,10 @@ namespace WastewaterCalc
                 // CalculationEngine의 단일 건물 계산 함수 호출
                 var result = _calcEngine.CalculateSingleUse(selectedCriteria, currentUserInput);
 
-                double calculatedN = result.N;
-                double calculatedQ = result.Q;
+                rowData.CalculatedN = result.N;
+                rowData.CalculatedQ = result.Q;
                 // CalculateSingleUse returns the BOD concentration as an integer in mg/L.
-                int calculatedC = result.C;
-
-                rowData.CalculatedN = calculatedN;
-                rowData.CalculatedQ = calculatedQ;
-                rowData.CalculatedC = calculatedC;
+                rowData.CalculatedC = result.C;
 
                 // 7. 데이터 그리드 갱신 및 포커스 재설정 (DGV만 갱신)
                 dgvWastewaterInput.Refresh();
