@@ -2314,10 +2314,10 @@ namespace WastewaterCalc
                     totalQ += rowData.CalculatedQ;
                     // Rows without matching criteria reach this line with their old CalculatedQ
                     // and CalculatedC, and are weighted the same way as the others.
-                    double userInputQuantity_L = rowData.CalculatedQ * 1000;
+                    double rowQuantity_L = rowData.CalculatedQ * 1000;
 
                     // BOD 가중 평균을 위한 총 BOD량 (단위: mg)
-                    totalBODSum += userInputQuantity_L * rowData.CalculatedC;
+                    totalBODSum += rowQuantity_L * rowData.CalculatedC;
                 }
             }
             finally
